@@ -12,12 +12,12 @@ namespace AnimeList
         /// its first-run banner prints before the other lists are read and before the menu appears.
         /// Only a missing watching file triggers that banner.
         /// </summary>
-        static SortedList aniLiWatching = LoadFirst("watchingList.Json");
+        static SortedList aniLiWatching = LoadFirst("watchingList.json");
         /// <summary>
         /// A missing file gives an empty list with no message.
         /// </summary>
-        static SortedList aniLiCompleted = Load("completedList.Json");
-        static SortedList aniLiptw = Load("ptwList.Json");
+        static SortedList aniLiCompleted = Load("completedList.json");
+        static SortedList aniLiptw = Load("ptwList.json");
         
         /// <summary>
         /// Only option 0 saves and leaves the loop. Every other choice runs one action and shows
