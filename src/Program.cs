@@ -18,6 +18,8 @@ namespace AnimeList
         /// </summary>
         static SortedList aniLiCompleted = Load("completedList.json");
         static SortedList aniLiptw = Load("ptwList.json");
+        // An explicit static constructor drops beforefieldinit, so the initializers above run before Main.
+        static Program() { }
         
         /// <summary>
         /// Only option 0 saves and leaves the loop. Every other choice runs one action and shows
