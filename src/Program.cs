@@ -242,8 +242,8 @@ namespace AnimeList
                     if (userConfirm.Equals("yes", StringComparison.OrdinalIgnoreCase) || userConfirm.Equals("y", StringComparison.OrdinalIgnoreCase))
                     {
                         int userScore = getNum("Score: ");
-                        // Add throws if the title is already a key in the completed list.
-                        aniLiCompleted.Add(userTitle, userScore);
+                        // The indexer adds the title, or gives it the new score if it is already in completed.
+                        aniLiCompleted[userTitle] = userScore;
                         PrintColor($"{userTitle} added to completed", ConsoleColor.Green); Console.WriteLine() ;
                     }
                     else

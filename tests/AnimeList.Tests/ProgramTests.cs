@@ -90,6 +90,7 @@ namespace AnimeList.Tests
                 "3", "c", "One Piece", "9", "3", "p", "Monster", "4",
                 "5", "w", "Naruto", "y", "8",
                 "5", "w", "Bleach", "n",
+                "3", "w", "One Piece", "100", "5", "w", "One Piece", "y", "10", "2", "c",
                 "5", "c", "One Piece",
                 "5", "p", "Monster",
                 "5", "p", "Monster",
@@ -98,6 +99,7 @@ namespace AnimeList.Tests
 
             Assert.Contains("Naruto added to completed", output);
             Assert.Contains("Bleach removed from watching", output);
+            Assert.Contains("1.- Naruto: 8\n2.- One Piece: 10\n", output);
             Assert.Contains("One Piece removed from completed", output);
             Assert.Contains("Monster removed from ptw", output);
             Assert.Contains("Monster is not in your ptw list", output);
