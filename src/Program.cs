@@ -180,9 +180,9 @@ namespace AnimeList
 
                 if (inList)
                 {
-                    int userEpisode = getNum("New score: ");
-                    aniLiCompleted[userTitle] = userEpisode;
-                    PrintColor($"Now the score for {userTitle} is {userEpisode}", ConsoleColor.Green); Console.WriteLine();
+                    int userScore = getNum("New score: ");
+                    aniLiCompleted[userTitle] = userScore;
+                    PrintColor($"Now the score for {userTitle} is {userScore}", ConsoleColor.Green); Console.WriteLine();
                 }
                 else
                 {
@@ -197,9 +197,9 @@ namespace AnimeList
 
                 if (inList)
                 {
-                    int userEpisode = getNum("New priority: ");
-                    aniLiptw[userTitle] = userEpisode;
-                    PrintColor($"Now the priority for {userTitle} is {userEpisode}", ConsoleColor.Green); Console.WriteLine();
+                    int userPriority = getNum("New priority: ");
+                    aniLiptw[userTitle] = userPriority;
+                    PrintColor($"Now the priority for {userTitle} is {userPriority}", ConsoleColor.Green); Console.WriteLine();
                 }
                 else
                 {
